@@ -41,7 +41,7 @@ public class GameManager : MonoBehaviour {
 		PlayerNumber = PlayerPrefs.GetInt ("SelectedPlayer");
 		CurrentPlayer = Players.transform.GetChild (PlayerNumber).gameObject;
 		CurrentPlayer.SetActive (true);
-		MainCam.GetComponent<v3rdPersonCamera> ().target = CurrentPlayer.transform;
+		MainCam.GetComponent<SmoothFollowCSharp> ().target = CurrentPlayer.transform;
 
 
 		// LevelName must match a child name under levels exactly, or FindChild returns null and

@@ -58,7 +58,7 @@ public class HurdelsCollision : MonoBehaviour {
 	}
 	public void StopGame()
 	{
-		MainCam.GetComponent<v3rdPersonCamera> ().enabled = false;						
+		MainCam.GetComponent<SmoothFollowCSharp> ().enabled = false;						
 	}
 	// Update is called once per frame
 	void Update () {
