@@ -144,7 +144,7 @@ public class HurdelsCollision : MonoBehaviour {
 	}
 	public void hurdlesSpritsRemove()
 	{
-		hurdleSprites.transform.GetChild (0).gameObject.SetActive (false);
+		hurdleSprites.transform.GetChild (currentImage).gameObject.SetActive (false);
 	}
 	public void WaterSpritsRemove()
 	{
@@ -174,8 +174,8 @@ public class HurdelsCollision : MonoBehaviour {
 		ContactPoint contact = HurdleCol.contacts [0];
 		Quaternion rot = Quaternion.FromToRotation(Vector3.up, contact.normal);
 		Vector3 pos = contact.point;
-		// Returns 0 to 2, so hurdleSprites needs at least three children; only child 0 is hidden
-		// afterwards.
+		// Returns 0 to 2, so hurdleSprites needs at least three children; the one shown is hidden
+		// again after 2 s.
 		currentImage = Random.Range (0, 3);
 		print (currentImage);
 		hurdleSprites.transform.GetChild (currentImage).gameObject.SetActive (true);

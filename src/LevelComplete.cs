@@ -111,25 +111,23 @@ public class LevelComplete : MonoBehaviour {
 				theScoreManager.AddScore (200);
 				Cash.gameObject.transform.GetChild (0).GetComponent<Text> ().text = "200";
 			} else if (PlayerPrefs.GetString ("LevelName") == "level15") {
-				// From level15 on, the stored unlock value is one less than the level number, as
-				// written here; level15 and level14 both store 14.
-				PlayerPrefs.SetInt ("UnlockLevels", 14);
-				theScoreManager.AddScore (200);
-				Cash.gameObject.transform.GetChild (0).GetComponent<Text> ().text = "200";
-			} else if (PlayerPrefs.GetString ("LevelName") == "level16") {
 				PlayerPrefs.SetInt ("UnlockLevels", 15);
 				theScoreManager.AddScore (200);
 				Cash.gameObject.transform.GetChild (0).GetComponent<Text> ().text = "200";
-			} else if (PlayerPrefs.GetString ("LevelName") == "level17") {
+			} else if (PlayerPrefs.GetString ("LevelName") == "level16") {
 				PlayerPrefs.SetInt ("UnlockLevels", 16);
 				theScoreManager.AddScore (200);
 				Cash.gameObject.transform.GetChild (0).GetComponent<Text> ().text = "200";
-			} else if (PlayerPrefs.GetString ("LevelName") == "level18") {
+			} else if (PlayerPrefs.GetString ("LevelName") == "level17") {
 				PlayerPrefs.SetInt ("UnlockLevels", 17);
 				theScoreManager.AddScore (200);
 				Cash.gameObject.transform.GetChild (0).GetComponent<Text> ().text = "200";
-			} else if (PlayerPrefs.GetString ("LevelName") == "level19") {
+			} else if (PlayerPrefs.GetString ("LevelName") == "level18") {
 				PlayerPrefs.SetInt ("UnlockLevels", 18);
+				theScoreManager.AddScore (200);
+				Cash.gameObject.transform.GetChild (0).GetComponent<Text> ().text = "200";
+			} else if (PlayerPrefs.GetString ("LevelName") == "level19") {
+				PlayerPrefs.SetInt ("UnlockLevels", 19);
 				theScoreManager.AddScore (200);
 				Cash.gameObject.transform.GetChild (0).GetComponent<Text> ().text = "200";
 			} 
