@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -117,6 +118,8 @@ public static class Program
 	public static void Build (string scene)
 	{
 		roots.RemoveAll (r => !r);
+		foreach (var gone in clicks.Keys.Where (b => !b).ToList ())
+			clicks.Remove (gone);
 		Console.WriteLine ("scene " + scene);
 		if (scene == "Splash")
 			SplashScene ();
