@@ -60,6 +60,9 @@ public class AdmobAds : MonoBehaviour
 		string adUnitId = "unexpected_platform";
 		#endif
 
+		// Release the previous interstitial before making the next.
+		if (this.interstitial != null)
+			this.interstitial.Destroy ();
 		// Initialize an InterstitialAd.
 		this.interstitial = new InterstitialAd (adUnitId);
 

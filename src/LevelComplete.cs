@@ -51,6 +51,7 @@ public class LevelComplete : MonoBehaviour {
 		// Once UnlockLevels reaches 19 no branch runs and no coins are given; the value is just
 		// held at 19.
 		if (PlayerPrefs.GetInt ("UnlockLevels") < 19) {
+			int unlocked = PlayerPrefs.GetInt ("UnlockLevels");
 
 			// Levels 1 to 5 pay 100 coins and 6 to 19 pay 200; the shown amount must match what
 			// AddScore receives.
@@ -131,6 +132,9 @@ public class LevelComplete : MonoBehaviour {
 				theScoreManager.AddScore (200);
 				Cash.gameObject.transform.GetChild (0).GetComponent<Text> ().text = "200";
 			} 
+			// Replaying an earlier level keeps the levels already unlocked.
+			if (PlayerPrefs.GetInt ("UnlockLevels") < unlocked)
+				PlayerPrefs.SetInt ("UnlockLevels", unlocked);
 		} else {
 			PlayerPrefs.SetInt ("UnlockLevels", 19);
 		}

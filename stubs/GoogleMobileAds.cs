@@ -98,6 +98,11 @@ namespace GoogleMobileAds.Api
 				Open ();
 			}
 		}
+
+		public void Destroy ()
+		{
+			loaded = false;
+		}
 	}
 
 	public class RewardBasedVideoAd

@@ -276,6 +276,7 @@ public class JobTests
 	[InlineData ("level6", 5, 6, 200)]
 	[InlineData ("level15", 14, 15, 200)]
 	[InlineData ("level20", 19, 19, 0)]
+	[InlineData ("level2", 5, 5, 100)]
 	public void FinishRewardsByLevel (string level, int unlocked, int unlocks, int coins)
 	{
 		Begin ("pref UnlockLevels " + unlocked, "pref LevelName " + level, "load levels", "wait 0.1", "touch Finish", "wait 7");
