@@ -11,7 +11,7 @@ public class HurdelsCollision : MonoBehaviour {
 	public GameObject MainCam;
 	private GameObject CurrentPlayer;
 	private GameManager theGameManager;
-	private GameObject Ragdollll;
+	private GameObject Ragdoll;
 	private GameObject _Water;
 	private GameObject hurdleSprites;
 	private GameObject waterSprites;
@@ -91,18 +91,18 @@ public class HurdelsCollision : MonoBehaviour {
 				Col.gameObject.transform.FindChild ("Unity compliant skeleton").gameObject.SetActive (false);
 				if (theGameManager.PlayerNumber == 0) {
 
-					Ragdollll = (GameObject)Instantiate (Resources.Load ("Ragdoll/boy"), Player.transform.position, Player.transform.rotation, Player.gameObject.transform);
+					Ragdoll = (GameObject)Instantiate (Resources.Load ("Ragdoll/boy"), Player.transform.position, Player.transform.rotation, Player.gameObject.transform);
 				} else if (theGameManager.PlayerNumber == 1) {
 
-					Ragdollll = (GameObject)Instantiate (Resources.Load ("Ragdoll/girl"), Player.transform.position, Player.transform.rotation, Player.gameObject.transform);
+					Ragdoll = (GameObject)Instantiate (Resources.Load ("Ragdoll/girl"), Player.transform.position, Player.transform.rotation, Player.gameObject.transform);
 				} else if (theGameManager.PlayerNumber == 2) {
 
-					Ragdollll = (GameObject)Instantiate (Resources.Load ("Ragdoll/girl1"), Player.transform.position, Player.transform.rotation, Player.gameObject.transform);
+					Ragdoll = (GameObject)Instantiate (Resources.Load ("Ragdoll/girl1"), Player.transform.position, Player.transform.rotation, Player.gameObject.transform);
 				}
 			
 				// The ragdoll is destroyed at 3 s and GameON runs at 3.5 s, so it is gone before
 				// control returns.
-				Destroy (Ragdollll.gameObject,3);
+				Destroy (Ragdoll.gameObject,3);
 				Invoke ("GameON", 3.5f);
 				hurdlesSprits ();
 				instant = true;
@@ -119,16 +119,16 @@ public class HurdelsCollision : MonoBehaviour {
 				Col.gameObject.transform.FindChild ("Unity compliant skeleton").gameObject.SetActive (false);
 				if (theGameManager.PlayerNumber == 0) {
 
-					Ragdollll = (GameObject)Instantiate (Resources.Load ("Ragdoll/boy"), Player.transform.position, Player.transform.rotation, Player.gameObject.transform);
+					Ragdoll = (GameObject)Instantiate (Resources.Load ("Ragdoll/boy"), Player.transform.position, Player.transform.rotation, Player.gameObject.transform);
 				} else if (theGameManager.PlayerNumber == 1) {
 
-					Ragdollll = (GameObject)Instantiate (Resources.Load ("Ragdoll/girl"), Player.transform.position, Player.transform.rotation, Player.gameObject.transform);
+					Ragdoll = (GameObject)Instantiate (Resources.Load ("Ragdoll/girl"), Player.transform.position, Player.transform.rotation, Player.gameObject.transform);
 				} else if (theGameManager.PlayerNumber == 2) {
 
-					Ragdollll = (GameObject)Instantiate (Resources.Load ("Ragdoll/girl1"), Player.transform.position, Player.transform.rotation, Player.gameObject.transform);
+					Ragdoll = (GameObject)Instantiate (Resources.Load ("Ragdoll/girl1"), Player.transform.position, Player.transform.rotation, Player.gameObject.transform);
 				}
 
-				Destroy (Ragdollll.gameObject,3);
+				Destroy (Ragdoll.gameObject,3);
 				Invoke ("GameON", 3.5f);
 				instant = true;
 				WaterSprites ();
