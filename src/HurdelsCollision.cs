@@ -23,11 +23,9 @@ public class HurdelsCollision : MonoBehaviour {
 	private Rigidbody PlayerRig;
 	void Start () {
 		#region SoundsSetup
-		GameObject temp = GameObject.FindGameObjectWithTag ("DS");
-		DieSound = temp.gameObject.GetComponent<AudioSource>();
+		DieSound = GameObject.FindGameObjectWithTag ("DS").GetComponent<AudioSource>();
 
-		GameObject temp1 = GameObject.FindGameObjectWithTag ("WSS");
-		WaterSound = temp1.gameObject.GetComponent<AudioSource> ();
+		WaterSound = GameObject.FindGameObjectWithTag ("WSS").GetComponent<AudioSource> ();
 		#endregion
 		theGameManager= FindObjectOfType<GameManager> ();
 		// Character index picks the life count: 0 gets 2, 1 gets 3, 2 gets 4; any other index
@@ -154,7 +152,6 @@ public class HurdelsCollision : MonoBehaviour {
 	{
 		this.gameObject.GetComponent<BoxCollider> ().isTrigger = true;
 		ContactPoint contact = HurdleCol.contacts [0];
-		Quaternion rot = Quaternion.FromToRotation (Vector3.up, contact.normal);
 		Vector3 pos = contact.point;
 		// The integer Range excludes its upper bound, so this always returns 0 and only the first
 		// water sprite is used.
@@ -172,7 +169,6 @@ public class HurdelsCollision : MonoBehaviour {
 	{
 		this.gameObject.GetComponent<BoxCollider> ().isTrigger = true;
 		ContactPoint contact = HurdleCol.contacts [0];
-		Quaternion rot = Quaternion.FromToRotation(Vector3.up, contact.normal);
 		Vector3 pos = contact.point;
 		// Returns 0 to 2, so hurdleSprites needs at least three children; the one shown is hidden
 		// again after 2 s.

@@ -31,7 +31,6 @@ public class LevelComplete : MonoBehaviour {
 	void OnTriggerEnter(Collider col)
 	{
 		if (col.gameObject.tag == "Player") {
-			var rig = Player.GetComponent<Rigidbody> ();
 			// Collider off first so the trigger fires once and levelDone is not scheduled twice.
 			this.gameObject.GetComponent<BoxCollider> ().enabled = false;
 

@@ -296,7 +296,6 @@ public class LevelSelection : MonoBehaviour {
     IEnumerator Play_Button()
     {
         yield return new WaitForSeconds(3.0f);
-        AsyncOperation asyn = SceneManager.LoadSceneAsync("levels");
-        yield return asyn;
+        yield return SceneManager.LoadSceneAsync("levels");
     }
 }

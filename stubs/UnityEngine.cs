@@ -363,8 +363,6 @@ namespace UnityEngine
 			return new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 
-		internal Vector3 normalized { get { return this * (1 / (float)Math.Sqrt (x * x + y * y + z * z)); } }
-
 		public override string ToString ()
 		{
 			return string.Format (CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x, y, z);
@@ -410,21 +408,6 @@ namespace UnityEngine
 		{
 			var d = radians * 180 / Math.PI;
 			return (float)(d < 0 ? d + 360 : d);
-		}
-
-		public static Quaternion FromToRotation (Vector3 fromDirection, Vector3 toDirection)
-		{
-			var a = fromDirection.normalized;
-			var b = toDirection.normalized;
-			float dot = a.x * b.x + a.y * b.y + a.z * b.z;
-			if (dot < -0.999999f) {
-				// Opposite directions: half a turn about any axis across them.
-				var axis = Vector3.Cross (a, Math.Abs (a.x) < 0.9f ? new Vector3 (1, 0, 0) : Vector3.up).normalized;
-				return new Quaternion (axis.x, axis.y, axis.z, 0);
-			}
-			var c = Vector3.Cross (a, b);
-			var n = (float)Math.Sqrt (c.x * c.x + c.y * c.y + c.z * c.z + (1 + dot) * (1 + dot));
-			return new Quaternion (c.x / n, c.y / n, c.z / n, (1 + dot) / n);
 		}
 
 		public static Quaternion operator * (Quaternion a, Quaternion b)
