@@ -83,7 +83,7 @@ public static class Program
 		if (collider.isTrigger)
 			target.SendMessage ("OnTriggerEnter", player.GetComponent<Collider> ());
 		else
-			target.SendMessage ("OnCollisionEnter", new Collision (player, new [] { new ContactPoint (target.transform.position, Vector3.up) }));
+			target.SendMessage ("OnCollisionEnter", new Collision (player, new [] { new ContactPoint (target.transform.position) }));
 	}
 
 	static void Pref (string key, string value)

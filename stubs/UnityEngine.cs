@@ -567,14 +567,12 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public ContactPoint (Vector3 point, Vector3 normal)
+		public ContactPoint (Vector3 point)
 		{
 			this.point = point;
-			this.normal = normal;
 		}
 
 		public Vector3 point { get; }
-		public Vector3 normal { get; }
 	}
 
 	public class WaitForSeconds
